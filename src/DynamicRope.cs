@@ -37,9 +37,6 @@ public class DynamicRope : MonoBehaviour {
 
         Vector3 difference = startPos - endPos;
         float angle = Mathf.Atan2(difference.y, difference.x) * Mathf.Rad2Deg;
-        // Taking the absolute angle makes a rope tilted down-right get the same rotation as one
-        // tilted up-right.
-        angle = angle < 0 ? -angle : angle;
         col.transform.eulerAngles = new Vector3(0, 0, angle);
     }
 }

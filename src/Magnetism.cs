@@ -76,6 +76,6 @@ public class Magnetism : MonoBehaviour
 
     public Vector2 ForceToAdd(GameObject player, float intensity) {
         // Points from the player to the midpoint with length equal to intensity.
-        return -(transform.position - player.transform.position).normalized * intensity;
+        return (transform.position - player.transform.position).normalized * intensity;
     }
 }
