@@ -144,10 +144,10 @@ namespace UnityEngine
         public void AddForce(Vector2 force) => velocity += force * Time.deltaTime;
     }
 
-    public class Collider2D : Component
+    public abstract class Collider2D : Component
     {
         public bool enabled = true, isTrigger;
-        public virtual Bounds bounds => new Bounds { min = transform.position, max = transform.position };
+        public abstract Bounds bounds { get; }
     }
 
     public class BoxCollider2D : Collider2D
