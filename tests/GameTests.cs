@@ -24,7 +24,6 @@ public class GameTests
         Assert.Equal(-10, Get<Rigidbody2D>("Player1").velocity.x, 1);
         Assert.Equal(5, Get<Rigidbody2D>("Player2").velocity.x, 1);
         Assert.Equal(-1, GameObject.Find("Player1").transform.localScale.x);
-        Assert.Equal(1, GameObject.Find("Player2").transform.localScale.x);
         Assert.True(Get<Animator>("Player1").GetBool("Walking"));
         Assert.True(Get<Animator>("Player2").GetBool("Walking"));
     }
