@@ -34,14 +34,14 @@ public static class Play
             player.AddComponent<Animator>();
         }
         Make("Ground", -3.5f, -0.5f, 13, 1, 8);
+        var controller = new GameObject("Controller").AddComponent<CharacterController>();
+        controller.player1 = player1;
+        controller.player2 = player2;
         var magnetObject = new GameObject("Magnet");
         magnetObject.AddComponent<SpriteRenderer>();
         var magnet = magnetObject.AddComponent<Magnetism>();
         magnet.player1 = player1;
         magnet.player2 = player2;
-        var controller = new GameObject("Controller").AddComponent<CharacterController>();
-        controller.player1 = player1;
-        controller.player2 = player2;
         controller.magnet = magnet;
         controller.layerMaskForGrounded = new LayerMask { value = 1 << 8 };
         var rope = Make("Rope", 1, 0.5f, 2, 0.3f);

@@ -41,6 +41,7 @@ public class CharacterController : MonoBehaviour
         if (isGrounded(cPlayer1)) {//If player 1 is on the ground, set the x to Axis, otherwise ignore it and leave it at 0. If jump is pressed and player 1 is on the ground, set y to jump, else ignore it and leave it at 0. 
 
             x = Input.GetAxis("Horizontal");
+            rbPlayer1.velocity = new Vector2(0, rbPlayer1.velocity.y);
             // GetButtonDown is true only on the frame the key goes down, so holding jump gives a
             // single impulse.
             jumpHold = (Input.GetButtonDown("Jump"))? jump : 0f; //If the jump is pressed in, apply it, else ignore it. 
@@ -69,6 +70,7 @@ public class CharacterController : MonoBehaviour
         // Here y holds player 2's horizontal axis, not a vertical value.
         if (isGrounded(cPlayer2)){ //If player 2 is on the ground, set the y to Axis, otherwise ignore it and leave it at 0. If jump is pressed and player 2 is on the ground, set y to jump, else ignore it and leave it at 0. 
             y = Input.GetAxis("Horizontal2");
+            rbPlayer2.velocity = new Vector2(0, rbPlayer2.velocity.y);
 
             jump2Hold = (Input.GetButtonDown("Jump2"))? jump : 0f;
 
@@ -94,8 +96,8 @@ public class CharacterController : MonoBehaviour
         //Apply Velocity with the temporary floats, x, y, jumpHold, jump2Hold
 
         rbPlayer1.velocity += new Vector2(x, jumpHold) * speed;
-        // Velocity is added to rather than set, so each grounded frame stacks more speed; with
-        // speed 10 and jump 2 a jump adds 20 upward in one frame.
+        // A grounded player's horizontal velocity was cleared above, so walking sets the speed
+        // rather than stacking it; with speed 10 and jump 2 a jump adds 20 upward in one frame.
         rbPlayer2.velocity += new Vector2(y, jump2Hold) * speed;
 
         // Checked whether or not either player is grounded.

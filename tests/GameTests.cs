@@ -21,6 +21,7 @@ public class GameTests
     {
         Play.Load("Main");
         Play.Frame("Horizontal=-1 Horizontal2=0.5");
+        Play.Frame("Horizontal=-1 Horizontal2=0.5");
         Assert.Equal(-10, Get<Rigidbody2D>("Player1").velocity.x, 1);
         Assert.Equal(5, Get<Rigidbody2D>("Player2").velocity.x, 1);
         Assert.Equal(-1, GameObject.Find("Player1").transform.localScale.x);
