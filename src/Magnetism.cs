@@ -18,7 +18,7 @@ public class Magnetism : MonoBehaviour
 
     void Start()
     {
-        //<start> the midpoint
+        //Start at the midpoint
         transform.position = FindMidPoint();
         //Get the player Rigidbody to Add Force to Vector2
         rbPlayer1 = player1.GetComponent<Rigidbody2D>();
@@ -43,29 +43,24 @@ public class Magnetism : MonoBehaviour
     }
 
     Vector3 FindMidPoint() {
-        //We need the directional line, from one player to another: 
         Vector3 position1 = player1.transform.position;
         Vector3 position2 = player2.transform.position;
-        Vector3 dir = (position2 - position1).normalized;
-
-        Vector3 vPerpendicular = Vector3.Cross(dir, Vector3.right);
-
-        Vector3 patch = (position1 + position2) / 2;
+        Vector3 midPoint = (position1 + position2) / 2;
 
         // Flattening z keeps the magnet on the 2D plane whatever depth the players have.
-        patch.z = 0; //<-------- Keep inside Render Region, do not collide Z-Axis
+        midPoint.z = 0; //<-------- Keep inside Render Region, do not collide Z-Axis
 
-        return patch;
+        return midPoint;
     }
 
-    float FindDistance(){
+    float FindInverseDistance(){
         // Inverse distance: players 2 apart give 0.5, times the default 0.2 setting is 0.1.
         // Coincident players divide by zero.
         return (1/Vector3.Distance(player1.transform.position, player2.transform.position));
     }
 
     float FindIntensity() {
-        return FindDistance() * intensitySetting; //Find the intensity of magnetism based on distance & settings.
+        return FindInverseDistance() * intensitySetting; //Find the intensity of magnetism based on distance & settings.
     }
 
     public void ToggleMagnet() {
