@@ -36,9 +36,9 @@ public class CharacterController : MonoBehaviour
 
         // All four values stay 0 for a player who is airborne, so no steering or jumping is added
         // mid-air.
-        float x = 0f, y = 0f, jumpHold = 0f, jump2Hold=0f; //Setup temporary floats to use instead of Velocity every single time depending on if it's on the YAxis or XAxis
+        float x = 0f, x2 = 0f, jumpHold = 0f, jump2Hold=0f; //Setup temporary floats to use instead of Velocity every single time depending on if it's on the YAxis or XAxis
 
-        if (isGrounded(cPlayer1)) {//If player 1 is on the ground, set the x to Axis, otherwise ignore it and leave it at 0. If jump is pressed and player 1 is on the ground, set y to jump, else ignore it and leave it at 0. 
+        if (isGrounded(cPlayer1)) {//If player 1 is on the ground, set the x to Axis, otherwise ignore it and leave it at 0. If jump is pressed and player 1 is on the ground, set jumpHold to jump, else ignore it and leave it at 0. 
 
             x = Input.GetAxis("Horizontal");
             rbPlayer1.velocity = new Vector2(0, rbPlayer1.velocity.y);
@@ -67,20 +67,19 @@ public class CharacterController : MonoBehaviour
             }
         }
 
-        // Here y holds player 2's horizontal axis, not a vertical value.
-        if (isGrounded(cPlayer2)){ //If player 2 is on the ground, set the y to Axis, otherwise ignore it and leave it at 0. If jump is pressed and player 2 is on the ground, set y to jump, else ignore it and leave it at 0. 
-            y = Input.GetAxis("Horizontal2");
+        if (isGrounded(cPlayer2)){ //If player 2 is on the ground, set the x2 to Axis, otherwise ignore it and leave it at 0. If jump is pressed and player 2 is on the ground, set jump2Hold to jump, else ignore it and leave it at 0. 
+            x2 = Input.GetAxis("Horizontal2");
             rbPlayer2.velocity = new Vector2(0, rbPlayer2.velocity.y);
 
             jump2Hold = (Input.GetButtonDown("Jump2"))? jump : 0f;
 
-            if (y < 0) {
+            if (x2 < 0) {
                 player2.transform.localScale = new Vector3(-1,1,1);
             } else {
                 player2.transform.localScale = new Vector3(1,1,1);
             }
 
-            if (y != 0) {
+            if (x2 != 0) {
                 anim2.SetBool("Walking", true);
             } else {
                 anim2.SetBool("Walking", false);
@@ -93,14 +92,14 @@ public class CharacterController : MonoBehaviour
             }
         }
 
-        //Apply Velocity with the temporary floats, x, y, jumpHold, jump2Hold
+        //Apply Velocity with the temporary floats, x, x2, jumpHold, jump2Hold
 
         rbPlayer1.velocity += new Vector2(x, jumpHold) * speed;
         // A grounded player's horizontal velocity was cleared above, so walking sets the speed
         // rather than stacking it; with speed 10 and jump 2 a jump adds 20 upward in one frame.
-        rbPlayer2.velocity += new Vector2(y, jump2Hold) * speed;
+        rbPlayer2.velocity += new Vector2(x2, jump2Hold) * speed;
 
-        // Checked whether or not either player is grounded.
+        // OffSwitch turns the magnet on or off.
         if (Input.GetButtonDown("OffSwitch")) {
             magnet.ToggleMagnet();
         }
@@ -117,7 +116,6 @@ public class CharacterController : MonoBehaviour
         float length = isGroundedRayLength + 0.1f;
 
         Debug.DrawRay(position, Vector3.down * length);
-        bool grounded = Physics2D.Raycast(position, Vector3.down, length, layerMaskForGrounded.value);
-        return grounded;
+        return Physics2D.Raycast(position, Vector3.down, length, layerMaskForGrounded.value);
     }
 }
